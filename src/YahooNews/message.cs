@@ -5,7 +5,6 @@ using OpenQA.Selenium.Support.UI;
 using OpenQA.Selenium.Interactions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using EntityFramework.Extensions;
 using System.Web;
 
 namespace YahooNews

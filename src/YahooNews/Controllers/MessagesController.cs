@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data.Entity.Validation;
 using System.Linq;
 using System.Text;
-using YahooNews.Models;
 using Newtonsoft.Json;
 using System.Net.Sockets;
 using System.Drawing;

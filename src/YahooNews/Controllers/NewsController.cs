@@ -299,7 +299,7 @@ namespace YahooNews.Controllers
         /// The driver is returned only after the consent button is clicked. If the button is not
         /// found, the browser is closed and the exception propagates, which aborts PullContexts.
         /// </summary>
-        private static IWebDriver OpenNewsPage(yahooEntities yahoodbErr)
+        internal static IWebDriver OpenNewsPage(yahooEntities yahoodbErr)
         {
             var options = new ChromeOptions();
             options.AddArgument("headless");

@@ -76,7 +76,7 @@ namespace YahooNews.Controllers
             Console.WriteLine("Insert URL:");
             string guid = Console.ReadLine();
             news newsToInsert = new news();
-            IWebDriver driver = driverMod(ref error);
+            IWebDriver driver = NewsController.OpenNewsPage(error);
             Console.WriteLine("Pulling context, news {0}", guid);
             try
             {
@@ -94,7 +94,7 @@ namespace YahooNews.Controllers
                 newsToInsert.context = articleContextValue;
                 // Messages already stored for this context are deleted before the article is
                 // inserted again, so a new trace does not mix with an older one.
-                DeleteMessages(articleContextValue);
+                MessagesController.DeleteMessages(articleContextValue);
                 newsToInsert.description = articleDescription;
                 newsToInsert.link = guid;
                 newsToInsert.title = articleTtileValue;
@@ -145,7 +145,7 @@ namespace YahooNews.Controllers
                 driver.Quit();
                 // The replacement driver is assigned only to the local variable and the method
                 // then ends.
-                driver = driverMod(ref error);
+                driver = NewsController.OpenNewsPage(error);
             }
             catch (DbEntityValidationException dbException)
             {

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using YahooNews.CommentParts;
 using YahooNews.Metaheuristics.Models;
-using YahooNews.Services;
-using YahooNews.SupportStructures;
 using YahooNews.Utilities;
 using System.Collections.Generic;
 using Newtonsoft.Json;
