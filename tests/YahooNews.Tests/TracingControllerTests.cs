@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -6,8 +7,68 @@ using Xunit;
 
 namespace YahooNews.Tests
 {
+    [Collection("news site")]
     public class TracingControllerTests : TestDatabase
     {
+        private readonly NewsSite site;
+
+        public TracingControllerTests(NewsSite site)
+        {
+            this.site = site;
+        }
+
+        [Fact]
+        public void TraceNewsStoresTheArticleAndARoundFillsItsStep()
+        {
+            site.Serve(NewsSite.Article("story", "ctx-s", 1200, NewsSite.Comment("ann", "known", 5, 1, 0, 2), NewsSite.Comment("bob", "new", 1, 0, 0, 0)));
+            yahooEntities db = new yahooEntities();
+            db.message.Add(new message { messageId = "older-trace", contextId = "ctx-s" });
+            db.SaveChanges();
+            Input(site.Url + "/story.html\n");
+
+            TracingController.PullTraceNews();
+
+            news stored = new yahooEntities().news.Single();
+            Assert.Equal(new object[] { "story.html", "ctx-s", "Title of story", "About story", 0 }, new object[] { stored.guid, stored.context, stored.title, stored.description, stored.UTCDiff });
+            Assert.Equal(new DateTime(2020, 12, 7, 15, 4, 5), stored.pubDate);
+            Assert.Equal((sbyte?)1, stored.tracing);
+            Assert.Equal(0, stored.tracingStep);
+            Assert.Empty(new yahooEntities().message);
+
+            // As if round 142 had seen the first comment: the last round keeps it and adds the new one.
+            db = new yahooEntities();
+            db.message.Add(new message { messageId = "ctx-s-1", contextId = "ctx-s", position = 1, reactionStats_upVoteCount = 3, reactionStats_upVoteCount_step142 = 3 });
+            db.SaveChanges();
+
+            TracingController.TraceMessages("story.html", 143);
+
+            db = new yahooEntities();
+            message known = db.message.Single(m => m.messageId == "ctx-s-1");
+            Assert.Equal(new int?[] { 3, 5, 1, 2, 5 }, new[] { known.reactionStats_upVoteCount_step142, known.reactionStats_upVoteCount_step143, known.reactionStats_downVoteCount_step143, known.reactionStats_replyCount_step143, known.reactionStats_upVoteCount });
+            message added = db.message.Single(m => m.messageId == "ctx-s-2");
+            Assert.Equal(2, added.position);
+            Assert.Equal(1, added.reactionStats_upVoteCount_step143);
+            news traced = db.news.Single();
+            Assert.Equal(new object[] { 144, (sbyte)1, (sbyte)2, 1200 }, new object[] { traced.tracingStep, traced.processed, traced.tracing, traced.numMessages });
+        }
+
+        [Fact]
+        public void KeepTracingResumesTheUnfinishedTraceWithMostMessages()
+        {
+            yahooEntities db = new yahooEntities();
+            db.news.Add(new news { guid = "most", context = "a", tracing = 1, tracingStep = 144, numMessages = 50 });
+            db.news.Add(new news { guid = "fewer", context = "b", tracing = 1, tracingStep = 5, numMessages = 10 });
+            db.news.Add(new news { guid = "done", context = "c", tracing = 2, tracingStep = 144, numMessages = 90, processed = 1 });
+            db.SaveChanges();
+
+            UntilKeyWait(TracingController.KeepTracing);
+
+            db = new yahooEntities();
+            Assert.Equal((sbyte?)2, db.news.Single(n => n.guid == "most").tracing);
+            Assert.Equal((sbyte)1, db.news.Single(n => n.guid == "most").processed);
+            Assert.Equal((sbyte?)1, db.news.Single(n => n.guid == "fewer").tracing);
+            Assert.Contains("FINISH", output.ToString());
+        }
         [Fact]
         public void ExportTracingWritesTheNewsMessagesByPositionWithTheirSteps()
         {

@@ -10,6 +10,7 @@ using System.Net.Sockets;
 using System.Drawing;
 using System.Data.Entity;
 using System.Threading;
+using YahooNews.Utilities;
 
 namespace YahooNews.Controllers
 {
@@ -97,7 +98,8 @@ namespace YahooNews.Controllers
         {
             ChromeOptions optionHeadless = new ChromeOptions();
             optionHeadless.AddArgument("headless");
-            IWebDriver driver = new ChromeDriver(@"D:\3rdparty\chrome", optionHeadless);
+            optionHeadless.AddArgument("no-sandbox");
+            IWebDriver driver = new ChromeDriver(Settings.ChromeDriverDir, optionHeadless);
             
             yahooEntities db = new yahooEntities();
             yahooEntities dberror = new yahooEntities();
@@ -109,11 +111,11 @@ namespace YahooNews.Controllers
             long unixTimeStamp = DateTimeOffset.Now.ToUnixTimeSeconds();
             try
             {
-                string messageUrlStr = @"https://news.yahoo.com/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=null;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
+                string messageUrlStr = Settings.NewsSiteUrl + @"/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=null;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
                 // The index template takes the article context as {0} and the page number as {1};
                 // the page number is placed straight before a literal trailing 9 inside the
                 // offset, so page 1 gives an offset ending in 19, page 3 gives 39, and so on.
-                string messageUrlStrIndex = @"https://news.yahoo.com/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=v%3D1%3As%3Dpopular%3Asl%3D000000%3Aoff%3D{1}9;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
+                string messageUrlStrIndex = Settings.NewsSiteUrl + @"/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=v%3D1%3As%3Dpopular%3Asl%3D000000%3Aoff%3D{1}9;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
 
                 messageUrlStr = String.Format(messageUrlStr, news.context); //(index)
                 driver.Url = messageUrlStr;
@@ -364,13 +366,14 @@ namespace YahooNews.Controllers
 
             ChromeOptions optionHeadless = new ChromeOptions();
             optionHeadless.AddArgument("headless");
-            IWebDriver driver = new ChromeDriver(@"D:\3rdparty\chrome", optionHeadless);
+            optionHeadless.AddArgument("no-sandbox");
+            IWebDriver driver = new ChromeDriver(Settings.ChromeDriverDir, optionHeadless);
             
             driver.Manage().Window.Maximize();
             // Selecting by a null count means messages that already have a value are never
             // requested again, and the same author is requested once for every message they wrote.
             List<message> messages = db.message.Where(m => m.meta_author_numMessages == null).ToList<message>();
-            string userMessagesUrlStr = @"https://news.yahoo.com/_td/api/resource/canvass.getUserMessageHistory;apiVersion=v1;count=10;index=null;lang=en-US;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;region=US;sortBy=createdAt;userId={0}?bkt=%5B%22NewsRevenue06%22%2C%22nel-desktop-video-test1%22%2C%22us-news-desktop-ncp-nonpersonal-test1%22%5D&device=desktop&ecma=modern&intl=us&lang=en-US&partner=none&prid=4m4nph1f9p83i&region=US&site=news&tz=Europe%2FMadrid&ver=0.0.12105250&returnMeta=true";
+            string userMessagesUrlStr = Settings.NewsSiteUrl + @"/_td/api/resource/canvass.getUserMessageHistory;apiVersion=v1;count=10;index=null;lang=en-US;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;region=US;sortBy=createdAt;userId={0}?bkt=%5B%22NewsRevenue06%22%2C%22nel-desktop-video-test1%22%2C%22us-news-desktop-ncp-nonpersonal-test1%22%5D&device=desktop&ecma=modern&intl=us&lang=en-US&partner=none&prid=4m4nph1f9p83i&region=US&site=news&tz=Europe%2FMadrid&ver=0.0.12105250&returnMeta=true";
             int total = messages.Count();
             int count = 1;
             foreach (var m  in messages)

@@ -37,10 +37,10 @@ namespace YahooNews.Controllers
             switch (Console.ReadLine())
             {
                 case "1":
-                    PullNews("https://news.yahoo.com/rss/");
-                    PullNews("https://news.yahoo.com/rss/mostviewed");
-                    PullNews("https://news.yahoo.com/rss/politics/");
-                    PullNews("https://news.yahoo.com/rss/coronavirus");
+                    PullNews(Settings.NewsSiteUrl + "/rss/");
+                    PullNews(Settings.NewsSiteUrl + "/rss/mostviewed");
+                    PullNews(Settings.NewsSiteUrl + "/rss/politics/");
+                    PullNews(Settings.NewsSiteUrl + "/rss/coronavirus");
                     return true;
                 case "2":
                     ParseNews();
@@ -105,9 +105,9 @@ namespace YahooNews.Controllers
                 }                
 
                 // Two conditions must hold: no stored row may share this guid or link, and the
-                // host must be news.yahoo.com. The check runs against the database only, so an
+                // host must be the news site's. The check runs against the database only, so an
                 // item that appears twice in one feed is not yet saved and would be added twice.
-                if (!context.news.Any(n => n.guid == newsItem.guid || n.link == newsItem.link) && host == "news.yahoo.com")
+                if (!context.news.Any(n => n.guid == newsItem.guid || n.link == newsItem.link) && host == new Uri(Settings.NewsSiteUrl).Host)
                 {
                     context.news.Add(newsItem);
                     Console.WriteLine("Added news item: {0}", newsItem.guid);
@@ -231,7 +231,8 @@ namespace YahooNews.Controllers
            
             var options = new ChromeOptions();
             options.AddArgument("headless");
-            IWebDriver _chromeDriver = new ChromeDriver("D:\\3rdparty\\chrome", options);
+            options.AddArgument("no-sandbox");
+            IWebDriver _chromeDriver = new ChromeDriver(Settings.ChromeDriverDir, options);
             _chromeDriver.Manage().Window.Maximize();
 
             int total = newsItems.Count();
@@ -241,7 +242,7 @@ namespace YahooNews.Controllers
                 Console.WriteLine("Pulling number of messages, news {0} of {1}", n, total);
                 try
                 {
-                    string commentsUrl = "https://news.yahoo.com/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=null;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
+                    string commentsUrl = Settings.NewsSiteUrl + "/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=null;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
                     // The context id is inserted without escaping into a semicolon-separated path.
                     // A value containing ';' or '=' would change the other parameters.
                     commentsUrl = string.Format(commentsUrl, newsItem.context);
@@ -303,8 +304,9 @@ namespace YahooNews.Controllers
         {
             var options = new ChromeOptions();
             options.AddArgument("headless");
-            IWebDriver _chromeDriver = new ChromeDriver("D:\\3rdparty\\chrome", options);
-            _chromeDriver.Url = "https://news.yahoo.com";
+            options.AddArgument("no-sandbox");
+            IWebDriver _chromeDriver = new ChromeDriver(Settings.ChromeDriverDir, options);
+            _chromeDriver.Url = Settings.NewsSiteUrl;
             _chromeDriver.Manage().Window.Maximize();
             try
             {

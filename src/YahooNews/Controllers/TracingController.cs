@@ -203,15 +203,16 @@ namespace YahooNews.Controllers
 
                 ChromeOptions options = new ChromeOptions();
                 options.AddArgument("headless");
+                options.AddArgument("no-sandbox");
                 // A new headless browser is created on every round, including retried rounds.
-                IWebDriver driver = new ChromeDriver(@"D:\3rdparty\chrome", options);
+                IWebDriver driver = new ChromeDriver(Settings.ChromeDriverDir, options);
                 // One start time is taken per round, so every message stored in that round carries
                 // the same timestamp and the same step.
                 long startTime = DateTimeOffset.Now.ToUnixTimeSeconds();
                 try
                 {
-                    string canvassURL = "https://news.yahoo.com/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=null;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
-                    string popularCanvassURL = "https://news.yahoo.com/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=v%3D1%3As%3Dpopular%3Asl%3D000000%3Aoff%3D{1}9;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
+                    string canvassURL = Settings.NewsSiteUrl + "/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=null;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
+                    string popularCanvassURL = Settings.NewsSiteUrl + "/_td/api/resource/canvass.getMessageListForContext_ns;apiVersion=v1;context={0};count=20;index=v%3D1%3As%3Dpopular%3Asl%3D000000%3Aoff%3D{1}9;lang=en-US;namespace=yahoo_content;oauthConsumerKey=frontpage.oauth.canvassKey;oauthConsumerSecret=frontpage.oauth.canvassSecret;returnMeta=true";
                     //Parse CurrentJSON
                     canvassURL = String.Format(canvassURL, newsItem.context);
                     driver.Url = canvassURL;
