@@ -293,16 +293,14 @@ namespace YahooNews.Controllers
             int.TryParse(Console.ReadLine(), out numItems);
             int error = 0;
             // a counts down from numItems while i counts up, which models a reversed list. The
-            // printed term uses a before it is decremented.
+            // printed and summed term uses a before it is decremented. Example: for n=3 the terms
+            // are 2,0,2 and the sum is 4.
             int a = numItems;
             for (int i = 1; i <= numItems; i++)
             {
                 Console.WriteLine("Error of ABS({0} - {1}) = {2}", a, i, Math.Abs(a - i));
-                a--;
-                // The accumulated term uses a after it is decremented, so it differs from the
-                // printed term. Example: for n=3 the printed terms are 2,0,2, while the sum is
-                // |2−1|+|1−2|+|0−3| = 5.
                 error += Math.Abs(a - i);
+                a--;
             }
 
             Console.WriteLine("Maximum error in order for a list of {0} numbers is: {1}",numItems,error);
