@@ -116,14 +116,15 @@ namespace GaltaDor
         }
 
         /// <summary>
-        /// Looks up only the document's DivNodesDictionary, so a path that is not a key there gives
-        /// null.
+        /// Looks up only the document's div nodes, keyed by their XPath, so a path that is not a
+        /// div's gives null.
         /// </summary>
         public HtmlNode SelectDivNode(HtmlDocument htmlDocument, string xpath)
         {
-            if (htmlDocument.DivNodesDictionary.ContainsKey(xpath))
+            Dictionary<string, HtmlNode> divNodesDictionary = htmlDocument.DocumentNode.Descendants("div").ToDictionary(node => node.XPath);
+            if (divNodesDictionary.ContainsKey(xpath))
             {
-                return htmlDocument.DivNodesDictionary[xpath];
+                return divNodesDictionary[xpath];
             }
 
             return null;

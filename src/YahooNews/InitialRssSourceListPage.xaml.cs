@@ -12,7 +12,6 @@ using YahooNews;
 using System.Threading;
 using Microsoft.Advertising.Mobile.UI;
 using System.IO.IsolatedStorage;
-using System.Windows.Media.Effects;
 using System.ServiceModel.Syndication;
 using HtmlAgilityPack;
 

@@ -202,7 +202,7 @@ namespace YahooNews
             HtmlNode citeLinkNode = null;
             HtmlNode citeTimeNode = null;
             HtmlNode articleContentNode = null;
-            foreach (HtmlNode node in htmlDocument.DivNodesDictionary.Values)
+            foreach (HtmlNode node in htmlDocument.DocumentNode.Descendants("div"))
             {
                 if (WebParser.Instance.NodeContainAttribute(node, 
                     siteConfig.ArticleAreaDivAttributeName, siteConfig.ArticleAreaDivAttributeValue))

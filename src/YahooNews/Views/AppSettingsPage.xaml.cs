@@ -109,7 +109,7 @@ namespace YahooNews.Views
         {
             // Writes whatever is selected when leaving the page, including on back navigation;
             // assumes the picker always has a ColorItem selected, otherwise this throws.
-            UserSettings.Instance.NewsBackgroundColor = (backgroundColorList.SelectedItem as ColorItem).Color.ConvertStringToClor();
+            UserSettings.Instance.NewsBackgroundColor = ColorString.ConvertStringToClor((backgroundColorList.SelectedItem as ColorItem).Color);
 
             // Index 0 is stored as the flag only, leaving NewsForegroundColor unchanged so the
             // text follows the theme even after the user switches themes.
@@ -120,7 +120,7 @@ namespace YahooNews.Views
             else
             {
                 UserSettings.Instance.UseSystemThemeColorForForeground = false;
-                UserSettings.Instance.NewsForegroundColor = (foregroundColorList.SelectedItem as ColorItem).Color.ConvertStringToClor();
+                UserSettings.Instance.NewsForegroundColor = ColorString.ConvertStringToClor((foregroundColorList.SelectedItem as ColorItem).Color);
             }
 
             // The slider bounds in the page layout keep this between 16 and 48.

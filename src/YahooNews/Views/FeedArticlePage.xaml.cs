@@ -390,7 +390,7 @@ namespace YahooNews.Views
         private void appbar_buttonFacebook_Click(object sender, EventArgs e)
         {
             app.IsCurrentNewsPostedToFacebook = false;
-            NavigationService.Navigate(new Uri("/Utils/FacebookPage.xaml", UriKind.Relative));
+            NavigationService.Navigate(new Uri("/FacebookPage.xaml", UriKind.Relative));
         }
 
         private void appbar_buttonEmail_Click(object sender, EventArgs e)

@@ -61,9 +61,9 @@ namespace YahooNews.Views
         /// </summary>
         void UpdateBackForegroundColor()
         {
-            if ((LayoutRoot.Background as SolidColorBrush).Color != GaltaDor.UserSettings.Instance.NewsBackgroundColor)
+            if ((LayoutRoot.Background as SolidColorBrush).Color != UserSettings.Instance.NewsBackgroundColor)
             {
-                LayoutRoot.Background = new SolidColorBrush(GaltaDor.UserSettings.Instance.NewsBackgroundColor);
+                LayoutRoot.Background = new SolidColorBrush(UserSettings.Instance.NewsBackgroundColor);
             }
 
             // A white background gets the light refresh icon and every other colour gets the dark
@@ -77,11 +77,11 @@ namespace YahooNews.Views
                 image.Source = new BitmapImage(new Uri("/icons/appbar.refresh.rest.dark.png", UriKind.Relative));
             }
 
-            if (GaltaDor.UserSettings.Instance.UseSystemThemeColorForForeground == false)
+            if (UserSettings.Instance.UseSystemThemeColorForForeground == false)
             {
-                if ((FeedListBox.Foreground as SolidColorBrush).Color != GaltaDor.UserSettings.Instance.NewsForegroundColor)
+                if ((FeedListBox.Foreground as SolidColorBrush).Color != UserSettings.Instance.NewsForegroundColor)
                 {
-                    SolidColorBrush brush = new SolidColorBrush(GaltaDor.UserSettings.Instance.NewsForegroundColor);
+                    SolidColorBrush brush = new SolidColorBrush(UserSettings.Instance.NewsForegroundColor);
                     ApplicationTitle.Foreground = brush;
                     PageTitle.Foreground = brush;
                     FeedListBox.Foreground = brush;

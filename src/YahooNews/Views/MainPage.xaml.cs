@@ -51,7 +51,7 @@ namespace YahooNews.Views
         {
             if (!UserSettings.Instance.DoneInitialRssListSettings)
             {
-                this.NavigationService.Navigate(new Uri("/Views/InitialRssSourceList.xaml", UriKind.Relative));
+                this.NavigationService.Navigate(new Uri("/InitialRssSourceList.xaml", UriKind.Relative));
             }
             else
             {

@@ -46,7 +46,7 @@ namespace YahooNews.Views
                     Deployment.Current.Dispatcher.BeginInvoke(() =>
                             {
                                 CheckBox checkBox = new CheckBox();
-                                if (rssSource.Type == RssSource.SourceType.Title)
+                                if (rssSource.Type == RssSourceType.Group)
                                 {
                                     checkBox.Content = rssSource.Name;
                                 }
@@ -56,9 +56,9 @@ namespace YahooNews.Views
                                 }
                                 checkBox.IsChecked = rssSource.IsSelected;
 
-                                // Title entries act as group headings and are shown in the accent
+                                // Group entries act as headings and are shown in the accent
                                 // colour and bold. Other entries get a bullet.
-                                if (rssSource.Type == RssSource.SourceType.Title)
+                                if (rssSource.Type == RssSourceType.Group)
                                 {
                                     checkBox.Foreground = Application.Current.Resources["PhoneAccentBrush"] as Brush;
                                     checkBox.FontWeight = FontWeights.Bold;
