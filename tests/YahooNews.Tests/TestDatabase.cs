@@ -55,6 +55,7 @@ namespace YahooNews.Tests
             Console.SetOut(previousOut);
             Console.SetIn(previousIn);
             Environment.CurrentDirectory = previousDirectory;
+            Directory.Delete(directory, true);
         }
     }
 }
