@@ -14,16 +14,6 @@ namespace YahooNews.Tests
             this.site = site;
         }
 
-        private static void Store(params object[] rows)
-        {
-            yahooEntities db = new yahooEntities();
-            foreach (object row in rows)
-            {
-                db.Set(row.GetType()).Add(row);
-            }
-            db.SaveChanges();
-        }
-
         [Fact]
         public void PullMessagesStoresEveryPageInArrivalOrderThenPrintsThem()
         {

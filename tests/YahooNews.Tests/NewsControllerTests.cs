@@ -16,13 +16,6 @@ namespace YahooNews.Tests
             this.site = site;
         }
 
-        private void Store(params news[] rows)
-        {
-            yahooEntities db = new yahooEntities();
-            db.news.AddRange(rows);
-            db.SaveChanges();
-        }
-
         private news Stored(string guid)
         {
             return new yahooEntities().news.Single(n => n.guid == guid);

@@ -36,6 +36,19 @@ namespace YahooNews.Tests
             Console.SetOut(output);
         }
 
+        /// <summary>
+        /// Adds rows of any of the model's sets.
+        /// </summary>
+        protected static void Store(params object[] rows)
+        {
+            yahooEntities db = new yahooEntities();
+            foreach (object row in rows)
+            {
+                db.Set(row.GetType()).Add(row);
+            }
+            db.SaveChanges();
+        }
+
         protected static void Input(string lines)
         {
             Console.SetIn(new StringReader(lines));
