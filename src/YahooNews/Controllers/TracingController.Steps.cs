@@ -34,11 +34,12 @@ namespace YahooNews.Controllers
         {
             yahooEntities db = new yahooEntities();
             string messageId = jsonMessage.messageId;
-            if (!db.message.Any(m => m.messageId == messageId))
+            message message = db.message.FirstOrDefault(m => m.messageId == messageId);
+            if (message == null)
             {
                 MessagesController.AddJsonMessage(jsonMessage, position, unixTimeStamp);
+                message = db.message.First(m => m.messageId == messageId);
             }
-            message message = db.message.First(m => m.messageId == messageId);
 
             int?[] counts = { jsonMessage.reactionStats.upVoteCount, jsonMessage.reactionStats.downVoteCount, jsonMessage.reactionStats.abuseVoteCount, jsonMessage.reactionStats.replyCount };
             for (int i = 0; i < stepCounts.Length; i++)
