@@ -26,11 +26,11 @@ namespace GaltaDor
                 // The callback sets this event in every case, including failure, so WaitOne below
                 // always returns.
                 httpRequestEvent = new AutoResetEvent(false);
+                fileContent = null;
                 req.BeginGetResponse(new AsyncCallback(ResponseCallback), req);
                 // have to explicitly wait here now
                 httpRequestEvent.WaitOne();              
-                // fileContent is never reset, so a failed request returns the page text from the
-                // previous successful call.
+                // fileContent is reset before each request, so a failed request returns null.
                 return fileContent;
             }
             catch

@@ -29,16 +29,16 @@ namespace GaltaDor
             this.localPath = localPath;
             this.remotePath = url;
 
-            // BitmapImage must be created on the UI thread. CreateOptions None makes it load right
-            // away instead of waiting until it is shown.
+            // BitmapImage must be created on the UI thread. CreateOptions None, set before UriSource,
+            // makes it load right away instead of waiting until it is shown.
             Deployment.Current.Dispatcher.BeginInvoke(() =>
             {
                 try
                 {
                     BitmapImage image = new BitmapImage();
-                    image.UriSource = new Uri(url);
                     image.CreateOptions = BitmapCreateOptions.None;
                     image.ImageOpened += Image_ImageOpened;
+                    image.UriSource = new Uri(url);
                 }
                 catch (Exception)
                 {

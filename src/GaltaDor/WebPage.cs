@@ -370,12 +370,12 @@ namespace GaltaDor
             catch (Exception)
             {
                 Status = WebPageStatus.Undefined;
-                FirePageParsedEvent(null);
 
                 if (toDownloadLink != null)
                 {
                     toDownloadLink = null;
                 }
+                FirePageParsedEvent(null);
             }
         }
 
@@ -413,18 +413,17 @@ namespace GaltaDor
             catch (Exception)
             {}
 
-            // A request or read error leaves content null. That ends the chain with a null parsed
-            // event and clears the follow-up link.
+            // A request or read error leaves content null. That clears the follow-up link and ends
+            // the chain with a null parsed event.
             Status = WebPageStatus.Undefined;
 
             if (content == null)
             {
-                FirePageParsedEvent(null);
-
                 if (toDownloadLink != null)
                 {
                     toDownloadLink = null;
                 }
+                FirePageParsedEvent(null);
                 return;
             }
 

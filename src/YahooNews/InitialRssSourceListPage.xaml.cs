@@ -36,6 +36,8 @@ namespace YahooNews
         private void InitialRssSourceListPage_Loaded(object sender, RoutedEventArgs e)
         {
             readmeTextBlock.Text = "Hey, welcome to Yahoo News! It's your first time to use this app, so please help choose topics you're interested in from below list (don't worry, you can always change later in app Settings).";
+            // Loaded fires again when the page is shown again, so the list is built anew.
+            stackPanel.Children.Clear();
 
             // The list is walked on a pool thread, and each checkbox is built on the UI thread
             // through the dispatcher, so the page can draw before all items are queued.

@@ -72,7 +72,7 @@ namespace YahooNews
                             // The summary HTML supplies the description, link and picture; a later
                             // text node, link or image overwrites an earlier one, so the last one
                             // wins.
-                            htmlDoc.LoadHtml(item.Summary.Text);
+                            htmlDoc.LoadHtml(item.Summary != null ? item.Summary.Text : "");
 
                             foreach (HtmlNode node in htmlDoc.DocumentNode.Descendants())
                             {

@@ -94,10 +94,11 @@ namespace YahooNews
                             {
                                 // The lock is held while downloads start, so QueueRssTopic waits
                                 // on it; a downloader that fails at once re-enters the lock on the
-                                // same thread, which Monitor allows.
+                                // same thread, which Monitor allows, and leaves the queue, so a
+                                // copy of it is walked.
                                 lock (queue)
                                 {
-                                    foreach (RssTopicDownloader downloader in queue)
+                                    foreach (RssTopicDownloader downloader in queue.ToArray())
                                     {
                                         if (downloader.Status == RssTopicDownloader.DownloadStatus.NotStarted)
                                         {
@@ -196,7 +197,7 @@ namespace YahooNews
     }
 
     /// <summary>
-    /// Downloads one feed once; Status moves from NotStarted to Done and never back.
+    /// Downloads one feed once; Status moves from NotStarted to Started to Done and never back.
     /// </summary>
     public class RssTopicDownloader
     {
@@ -227,6 +228,7 @@ namespace YahooNews
         {
             if (Status == DownloadStatus.NotStarted)
             {
+                Status = DownloadStatus.Started;
                 try
                 {
                     WebRequest webReq = WebRequest.Create(rssTopic.RssSource.Url);
@@ -234,6 +236,7 @@ namespace YahooNews
                 }
                 catch (Exception)
                 {
+                    Status = DownloadStatus.Done;
                     FireRssTopicDownloadedEvent(rssTopic, false);
                 }
             }
@@ -271,6 +274,7 @@ namespace YahooNews
         public enum DownloadStatus
         {
             NotStarted,
+            Started,
             Done
         }
         public event EventHandler<RssFeedDownloadedEventArgs> RssTopicDownloadedEvent;

@@ -314,8 +314,8 @@ namespace YahooNews.Views
             {
                 Image img = e.OriginalSource as Image;
                 // Only taps that land directly on an image open the viewer, passing the image
-                // address in the query string.
-                NavigationService.Navigate(new Uri("/GaltaDor/ImageViewer.xaml?imagePath=" + (img.Source as BitmapImage).UriSource.ToString(), UriKind.Relative));
+                // address, escaped, in the query string.
+                NavigationService.Navigate(new Uri("/GaltaDor/ImageViewer.xaml?imagePath=" + Uri.EscapeDataString((img.Source as BitmapImage).UriSource.ToString()), UriKind.Relative));
             }
         }
 

@@ -44,8 +44,9 @@ namespace YahooNews.Views
         {
             rssFeed = app.CurrentDisplayRssFeed;
 
-            // Subscribes on every visit to the page and is never removed here, so each return to
-            // the page adds another handler to the singleton queue.
+            // Subscribes on every visit to the page, once: a handler left from an earlier visit is
+            // removed first, and leaving the page with back removes it too.
+            RssFeedDownloadQueue.Instance.RssTopicDownloadedEvent -= new EventHandler<RssFeedDownloadedEventArgs>(RssFeedDownloadQueue_RssTopicDownloadedEvent);
             RssFeedDownloadQueue.Instance.RssTopicDownloadedEvent += new EventHandler<RssFeedDownloadedEventArgs>(RssFeedDownloadQueue_RssTopicDownloadedEvent);
 
 	        PageTitle.Text = rssFeed.RssSource.Name;
@@ -54,6 +55,15 @@ namespace YahooNews.Views
             UpdateBackForegroundColor();
 
             base.OnNavigatedTo(e);
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            if (e.NavigationMode == NavigationMode.Back)
+            {
+                RssFeedDownloadQueue.Instance.RssTopicDownloadedEvent -= new EventHandler<RssFeedDownloadedEventArgs>(RssFeedDownloadQueue_RssTopicDownloadedEvent);
+            }
+            base.OnNavigatedFrom(e);
         }
         /// <summary>
         /// Only makes a new brush when the stored colour differs from the wanted one, so an

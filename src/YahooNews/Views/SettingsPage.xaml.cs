@@ -27,6 +27,8 @@ namespace YahooNews.Views
         void SettingsPage_Loaded(object sender, RoutedEventArgs e)
         {
             readmeTextBlock.Text = "Please choose topics you're interested in from below list:";
+            // Loaded fires again when the page is shown again, so the list is built anew.
+            stackPanel.Children.Clear();
 
             // Check boxes are queued to the UI thread one per source from a pool thread, so the
             // list fills in progressively.
