@@ -7,7 +7,8 @@ next request. Python 3 standard library only.
 
     python3 newssite.py PORT DATA.json
 
-Data: {"articles": [{"id", "feeds": ["", "mostviewed", "politics", "coronavirus"], "title",
+Data: {"consent" (optional, default true: the front page shows the consent form, as in the EU),
+"articles": [{"id", "feeds": ["", "mostviewed", "politics", "coronavirus"], "title",
 "description", "published": "yyyy-MM-ddTHH:mm:ss" (or "pubDate": the RSS text as it is), "link"
 (optional, another host), "context", "noContext" (optional: the page lacks the context element),
 "total" (optional comment total, default the number of comments), "comments": [{"id" (optional),
@@ -31,10 +32,12 @@ CONSENT = """<!DOCTYPE html><html><head><title>Consent</title></head><body>
 <button type="submit" name="agree" value="manage">Manage settings</button></form></div></div>
 </div></div></div></div></body></html>"""
 
+FRONT = "<!DOCTYPE html><html><head><title>News</title></head><body><h1>News</h1></body></html>"
+
 
 def load():
     with open(DATA, encoding="utf-8") as f:
-        return json.load(f)["articles"]
+        return json.load(f)
 
 
 def published(article):
@@ -124,7 +127,8 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile.write(data)
 
     def do_GET(self):
-        articles = load()
+        data = load()
+        articles = data["articles"]
         path = self.path
         if path.startswith("/_td/api/resource/canvass.getMessageListForContext_ns;"):
             return self.send(200, json.dumps(message_list(articles, parameters(path))), "application/json")
@@ -133,7 +137,7 @@ class Handler(BaseHTTPRequestHandler):
         if path.startswith("/rss/"):
             return self.send(200, rss(articles, path[len("/rss/"):].strip("/")), "application/rss+xml; charset=utf-8")
         if path == "/" or path.startswith("/?"):
-            return self.send(200, CONSENT)
+            return self.send(200, CONSENT if data.get("consent", True) else FRONT)
         for a in articles:
             if path == "/%s.html" % a["id"] and not a.get("link"):
                 return self.send(200, article_page(a))

@@ -85,5 +85,35 @@ namespace YahooNews.Tests
             Assert.Contains("Error obtained: " + (-result.fitness), printed);
             Assert.Equal(8, Regex.Matches(printed, "Position in algorithm: ").Count);
         }
+
+        [Fact]
+        public void PrintResultOrderOfAnUnknownIdSaysSo()
+        {
+            Input("1\nseven\n");
+
+            UntilKeyWait(HeuristicResultController.Menu);
+
+            Assert.Contains("No metaheuristic result has the ID seven", output.ToString());
+        }
+
+        /// <summary>
+        /// Up and down votes that only a narrow ratio of their weights puts in position order, so
+        /// that a random first parent is seldom the best the climb finds.
+        /// </summary>
+        [Fact]
+        public void RunSavesTheBestChromosomeThatItFound()
+        {
+            int[] ups = { 140, 120, 160, 100, 180, 80, 200, 60, 220, 40, 20, 240, 0, 260, 280, 300 };
+            int[] downs = { 66, 47, 87, 29, 109, 15, 137, 7, 177, 3, 1, 237, 0, 357, 597, 1097 };
+            yahooEntities db = new yahooEntities();
+            db.message.AddRange(ups.Select((up, i) => new message { messageId = "m" + i, contextId = "ctx", position = i + 1, reactionStats_upVoteCount = up, reactionStats_downVoteCount = downs[i], timestamp = 7200 }));
+            db.SaveChanges();
+            Metaheuristics.SymbolicRegression search = new Metaheuristics.SymbolicRegression { numPermutations = 1000, context = "ctx" };
+
+            UntilKeyWait(search.Run);
+
+            double saved = new yahooEntities().heuristicresult.Single().fitness;
+            Assert.All(Regex.Matches(output.ToString(), @"Child Fitness: (-?\d+)"), m => Assert.True(int.Parse(m.Groups[1].Value) <= saved));
+        }
     }
 }

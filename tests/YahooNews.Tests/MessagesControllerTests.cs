@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Linq;
 using YahooNews.Controllers;
 using Xunit;
@@ -40,9 +41,11 @@ namespace YahooNews.Tests
             site.Serve(NewsSite.Article("big", "ctx-big", 1000, NewsSite.Comment("ann", "fine", 1, 0, 0, 0), NewsSite.Comment("bob", "broken", "many", 0, 0, 0)));
             Store(new news { guid = "big", context = "ctx-big", numMessages = 1000 });
             Input("1\n5\n");
+            int drivers = Process.GetProcessesByName("chromedriver").Length;
 
             MessagesController.Menu();
 
+            Assert.Equal(drivers, Process.GetProcessesByName("chromedriver").Length);
             yahooEntities db = new yahooEntities();
             Assert.Empty(db.message);
             Assert.Equal((sbyte)0, db.news.Single().processed);

@@ -40,15 +40,17 @@ namespace YahooNews.Tests
         }
 
         [Fact]
-        public void PullNewsLogsAnUnparsableDateAndRethrows()
+        public void PullNewsLogsAnUnparsableDateAndPullsTheRest()
         {
-            site.Serve(new { id = "bad", feeds = new[] { "" }, title = "B", description = "D", pubDate = "yesterday noon", context = "c1" });
-            Input("1\n");
+            site.Serve(new { id = "bad", feeds = new[] { "" }, title = "B", description = "D", pubDate = "yesterday noon", context = "c1" },
+                NewsSite.Article("after", "c2", 0),
+                new { id = "other", feeds = new[] { "politics" }, title = "O", description = "D", published = "2020-12-08T09:30:00", context = "c3" });
+            Input("1\n6\n");
 
-            Assert.Throws<FormatException>(NewsController.Menu);
+            NewsController.Menu();
 
             Assert.Equal("Format Exception", new yahooEntities().error.Single().type);
-            Assert.Empty(new yahooEntities().news);
+            Assert.Equal(new[] { "after", "other" }, new yahooEntities().news.Select(n => n.guid).OrderBy(g => g).ToList());
         }
 
         [Fact]
@@ -66,6 +68,19 @@ namespace YahooNews.Tests
             Assert.Null(Stored("bare").context);
             Assert.Equal("ctx-3", Stored("last").context);
             Assert.Equal("Selenium FindElement error", new yahooEntities().error.Single().type);
+        }
+
+        [Fact]
+        public void PullContextsGoesOnWhereNoConsentPageIsShown()
+        {
+            site.ServeWithoutConsent(NewsSite.Article("a", "ctx-a", 0));
+            Store(new news { guid = "a", link = site.Url + "/a.html" });
+            Input("3\n6\n");
+
+            NewsController.Menu();
+
+            Assert.Equal("ctx-a", Stored("a").context);
+            Assert.Empty(new yahooEntities().error);
         }
 
         [Fact]

@@ -46,6 +46,14 @@ namespace YahooNews.Tests
             File.WriteAllText(dataFile, JsonConvert.SerializeObject(new { articles = articles }));
         }
 
+        /// <summary>
+        /// As outside the EU: the front page shows no consent form.
+        /// </summary>
+        public void ServeWithoutConsent(params object[] articles)
+        {
+            File.WriteAllText(dataFile, JsonConvert.SerializeObject(new { consent = false, articles = articles }));
+        }
+
         public static object Article(string id, string context, int total, params object[] comments)
         {
             return new { id = id, feeds = new[] { "" }, title = "Title of " + id, description = "About " + id, published = "2020-12-07T15:04:05", context = context, total = total, comments = comments };

@@ -33,6 +33,22 @@ namespace YahooNews.Tests
         }
 
         [Fact]
+        public void ACloneDrawsItsGenesFromTheNarrowedRanges()
+        {
+            // One elite chromosome narrows every range to its own fractional weight.
+            Chromosome elite = new Chromosome();
+            elite.GenerateParent();
+            Chromosome narrowed = new Chromosome();
+            narrowed.SetPonderations(new List<Chromosome> { elite });
+            narrowed.GenerateParent();
+
+            Chromosome clone = narrowed.Clone();
+            clone.GenerateParent();
+
+            Assert.Equal(elite.Display(), clone.Display());
+        }
+
+        [Fact]
         public void FormulaResultAgreesWithComputeOnASavedExpression()
         {
             message message = new message { reactionStats_upVoteCount = 7, reactionStats_upVoteCount_step121 = 5, reactionStats_upVoteCount_step143 = 6, reactionStats_downVoteCount = 2, meta_createdAt = 1607353445, timestamp = 1607360000 };

@@ -53,6 +53,19 @@ namespace YahooNews.Tests
         }
 
         [Fact]
+        public void TraceNewsOfAPageWithoutContextTracesNothing()
+        {
+            site.Serve(new { id = "bare", noContext = true, title = "B", description = "D", published = "2020-12-08T09:30:00", context = "ctx-b" });
+            Input("1\n" + site.Url + "/bare.html\n");
+
+            UntilKeyWait(TracingController.Menu);
+
+            Assert.Empty(new yahooEntities().news);
+            Assert.Equal("Selenium FindElement error", new yahooEntities().error.Single().type);
+            Assert.Contains("FINISH", output.ToString());
+        }
+
+        [Fact]
         public void KeepTracingResumesTheUnfinishedTraceWithMostMessages()
         {
             yahooEntities db = new yahooEntities();

@@ -54,8 +54,8 @@ namespace YahooNews.Controllers
         /// </summary>
         public static void DeleteErrors()
         {
-            // Each call creates its own context and never disposes of it.
-            yahooEntities entities = new yahooEntities();
+            // Each call creates its own context and disposes of it on return.
+            using yahooEntities entities = new yahooEntities();
             // The predicate is always true, so every row is loaded and then marked for deletion.
             // An empty table results in a save with nothing to do.
             entities.error.RemoveRange(entities.error.Where(e=>true));
@@ -68,7 +68,7 @@ namespace YahooNews.Controllers
         /// </summary>
         public static void AddError(string description, string type)
         {
-            yahooEntities entities = new yahooEntities();
+            using yahooEntities entities = new yahooEntities();
             entities.error.Add(new error { description=description,type=type});
             entities.SaveChanges();
         }
@@ -76,7 +76,7 @@ namespace YahooNews.Controllers
         public static void PrintErrors()
 
         {
-            yahooEntities entities = new yahooEntities();
+            using yahooEntities entities = new yahooEntities();
             // Enumerating the DbSet queries the database directly. Rows come back in no specified
             // order.
             foreach (var error in entities.error)

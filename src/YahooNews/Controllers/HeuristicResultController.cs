@@ -58,10 +58,17 @@ namespace YahooNews.Controllers
             // that id.
             int id = 0; int.TryParse(id_string, out id);
 
-            yahooEntities entities = new yahooEntities();
+            using yahooEntities entities = new yahooEntities();
 
-            // First() throws when no heuristicresult has this id.
-            heuristicresult hr = entities.heuristicresult.Where(h => h.id == id).First();
+            // When no heuristicresult has this id, that is said and nothing else is printed.
+            heuristicresult hr = entities.heuristicresult.Where(h => h.id == id).FirstOrDefault();
+            if (hr == null)
+            {
+                Console.WriteLine("No metaheuristic result has the ID {0}", id_string);
+                Console.WriteLine("Press any key to continue...");
+                Console.ReadKey();
+                return;
+            }
 
             // The reference order is the stored position, limited to the first numMessages
             // messages of the context. Index i in expMess counts as true rank i.

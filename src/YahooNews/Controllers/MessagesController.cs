@@ -193,6 +193,7 @@ namespace YahooNews.Controllers
                 // pending changes here.
                 DeleteMessages(news.context);
                 dberror.SaveChanges();
+                driver.Quit();
                 // The exception is rethrown after the rollback, so the caller's catch runs as well
                 // and logs and deletes again for the same article.
                 throw;
@@ -209,12 +210,13 @@ namespace YahooNews.Controllers
                 Thread.Sleep(5000);
                 DeleteMessages(news.context);
                 dberror.SaveChanges();
+                driver.Quit();
                 throw;
             }
             
-            // The browser is closed only on success; when an exception is rethrown this line is
-            // never reached.
-            driver.Close();
+            // The browser and its driver are quit here on success, and in each catch before the
+            // rethrow.
+            driver.Quit();
         }
 
 
@@ -404,7 +406,7 @@ namespace YahooNews.Controllers
 
                 count++;
             }
-            driver.Close();
+            driver.Quit();
         }
 
         public static void DeleteMessages()

@@ -98,10 +98,8 @@ namespace YahooNews.Controllers
                     yahoodbErr.error.Add(new error { description = string.Format("Unable to parse '{0}' to date format. Details: {1}", pubDateStr, e.ToString()), type = "Format Exception" });
                     yahoodbErr.SaveChanges();
                     Console.WriteLine("Unable to parse '{0}' to date format. Details: {1}", pubDateStr, e.ToString());
-                    // The exception is rethrown after logging. The rest of this feed is dropped,
-                    // and the menu case calling this method gets no chance to pull the remaining
-                    // feeds.
-                    throw;
+                    // The item is skipped after logging, and the rest of the feed is pulled.
+                    continue;
                 }                
 
                 // Two conditions must hold: no stored row may share this guid or link, and the
@@ -272,9 +270,8 @@ namespace YahooNews.Controllers
 
                 n++;
             }
-            // Close shuts the current window and PullContexts uses Quit, so the two methods end
-            // the driver differently.
-            _chromeDriver.Close();
+            // Quit ends the browser and its driver, as in PullContexts.
+            _chromeDriver.Quit();
         }
                 
         private static void PrintStatistics()
@@ -297,8 +294,9 @@ namespace YahooNews.Controllers
         }
 
         /// <summary>
-        /// The driver is returned only after the consent button is clicked. If the button is not
-        /// found, the browser is closed and the exception propagates, which aborts PullContexts.
+        /// The driver is returned after the consent button is clicked, or at once where no consent
+        /// page is shown. Any other failure quits the browser and propagates, which aborts
+        /// PullContexts.
         /// </summary>
         internal static IWebDriver OpenNewsPage(yahooEntities yahoodbErr)
         {
@@ -321,12 +319,17 @@ namespace YahooNews.Controllers
                 System.Threading.Thread.Sleep(3000);
                 return _chromeDriver;
             }
+            catch (NoSuchElementException)
+            {
+                // Outside the EU the news page opens without a consent page.
+                return _chromeDriver;
+            }
             catch (Exception exception)
             {
                 Console.WriteLine("Selenium exception. Error finding consent button. Details: {0}", exception);
                 yahoodbErr.error.Add(new error { description = string.Format("Selenium exception. Error finding consent button. Details: {0}", exception), type = "Selenium Find Element error" });
                 yahoodbErr.SaveChanges();
-                _chromeDriver.Close();
+                _chromeDriver.Quit();
                 throw;
             }
         }

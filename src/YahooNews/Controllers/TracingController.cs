@@ -35,7 +35,11 @@ namespace YahooNews.Controllers
             {
                 case "1":
                     PullTraceNews();
-                    TraceMessages(guid);
+                    // guid stays null when the news could not be stored: there is nothing to trace.
+                    if (guid != null)
+                    {
+                        TraceMessages(guid);
+                    }
                     Console.WriteLine("FINISH");
                     Console.ReadKey();
                     return true;
@@ -76,6 +80,7 @@ namespace YahooNews.Controllers
             Console.WriteLine("Insert URL:");
             string guid = Console.ReadLine();
             news newsToInsert = new news();
+            TracingController.guid = null;
             IWebDriver driver = NewsController.OpenNewsPage(error);
             Console.WriteLine("Pulling context, news {0}", guid);
             try
@@ -102,9 +107,6 @@ namespace YahooNews.Controllers
                 // -1 and the whole URL is used. A trailing '/' gives an empty guid.
                 int index = guid.LastIndexOf("/");
                 newsToInsert.guid = guid.Substring(index + 1);
-                // This is stored in the static field so Menu option 1 can pass it to TraceMessages
-                // right after this call.
-                TracingController.guid = guid.Substring(index + 1);
                 try
                 {
                     Entities.PubDate pubDateProperties = CustomParsers.InWebDateParse(datetimeValue);
@@ -129,6 +131,9 @@ namespace YahooNews.Controllers
 
                 ye.news.Add(newsToInsert);
                 ye.SaveChanges();
+                // This is stored in the static field once the news is saved, so Menu option 1 can
+                // pass it to TraceMessages right after this call.
+                TracingController.guid = guid.Substring(index + 1);
                 Console.WriteLine("Context properly parsed {0}", newsToInsert.link);
             }
             catch (OpenQA.Selenium.NoSuchElementException elementException)
@@ -143,8 +148,8 @@ namespace YahooNews.Controllers
                 error.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", drException), type = "Selenium FindElement error" });
                 error.SaveChanges();
                 driver.Quit();
-                // The replacement driver is assigned only to the local variable and the method
-                // then ends.
+                // The replacement driver is assigned only to the local variable and is quit as the
+                // method ends.
                 driver = NewsController.OpenNewsPage(error);
             }
             catch (DbEntityValidationException dbException)
@@ -165,6 +170,7 @@ namespace YahooNews.Controllers
                 }
                 error.error.Add(new error() { description = errorStringBuilder.ToString(), type = "Entity Validation Exception" });
                 error.SaveChanges();
+                driver.Quit();
                 // This rethrow is outside any enclosing try, so validation failures propagate to
                 // the caller after being logged.
                 throw;
@@ -175,6 +181,7 @@ namespace YahooNews.Controllers
                 error.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", ex), type = "Selenium FindElement error" });
                 error.SaveChanges();
             }
+            driver.Quit();
         }
 
         public static void TraceMessages(string guid, int currentStep = 0)
@@ -204,7 +211,8 @@ namespace YahooNews.Controllers
                 ChromeOptions options = new ChromeOptions();
                 options.AddArgument("headless");
                 options.AddArgument("no-sandbox");
-                // A new headless browser is created on every round, including retried rounds.
+                // A new headless browser is created on every round, including retried rounds, and
+                // quit at the round's end.
                 IWebDriver driver = new ChromeDriver(Settings.ChromeDriverDir, options);
                 // One start time is taken per round, so every message stored in that round carries
                 // the same timestamp and the same step.
@@ -293,6 +301,7 @@ namespace YahooNews.Controllers
                     System.Threading.Thread.Sleep(5000);
                     errorExecute.SaveChanges();
                 }
+                driver.Quit();
                 // This sleep also follows a failed round, so a retry waits the full 2.5 minutes.
                 System.Threading.Thread.Sleep(150000);//2,5 min
             }

@@ -146,6 +146,13 @@ namespace YahooNews.Metaheuristics {
 
             }
 
+            // The parent holds what was found since the last restart.
+            if (fitnessParent > bestFitness)
+            {
+                candidateChrom = bestChrom.Clone();
+                bestFitness = fitnessParent;
+            }
+
             Console.WriteLine("Best result: \n{0}\nFitness: {1}", candidateChrom.Display(), bestFitness);
             SaveResult(candidateChrom, bestFitness);
 

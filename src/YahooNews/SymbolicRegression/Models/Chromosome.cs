@@ -42,10 +42,9 @@ namespace YahooNews.SymbolicRegression.Models
             }
 
             clone.Ponderations = new List<(VarType varType, double minPonderation, double maxPonderation)>();
-            // Bounds are truncated to integers when copied, so a clone can have a wider range than
-            // the original.
+            // Bounds are copied as they are, so a clone draws its genes from the original's ranges.
             foreach((VarType varType, double minPonderation, double maxPonderation) pon in this.Ponderations) {
-                (VarType varType, int minPonderation, int maxPonderation) pn = (pon.varType, (int)pon.minPonderation, (int)pon.maxPonderation);
+                (VarType varType, double minPonderation, double maxPonderation) pn = (pon.varType, pon.minPonderation, pon.maxPonderation);
                 clone.Ponderations.Add((pn.varType, pn.minPonderation, pn.maxPonderation));
             }
 
