@@ -78,8 +78,7 @@ namespace YahooNews
         #region 加载数据方法
         private static UserSettings LoadDefaultData()
         {           
-            UserSettings userSettingsData = new UserSettings();
-            return userSettingsData;
+            return new UserSettings();
         }
 
         private static UserSettings LoadUserData()

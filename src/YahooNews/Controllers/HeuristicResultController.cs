@@ -159,12 +159,12 @@ namespace YahooNews.Controllers
             switch (varType)
             {
                 case VarType.lastActivity_activityAt: return message.lastActivity_activityAt;
-                case VarType.meta_author_numMessages: return (double)(message.meta_author_numMessages ?? 0);
+                case VarType.meta_author_numMessages: return message.meta_author_numMessages ?? 0;
                 case VarType.meta_createdAt: return message.meta_createdAt;
-                case VarType.reactionStats_abuseVoteCount: return (double)(message.reactionStats_abuseVoteCount ?? 0);
-                case VarType.reactionStats_downVoteCount: return (double)(message.reactionStats_downVoteCount ?? 0);
-                case VarType.reactionStats_replyCount: return (double)(message.reactionStats_replyCount ?? 0);
-                case VarType.reactionStats_upVoteCount: return (double)(message.reactionStats_upVoteCount ?? 0);
+                case VarType.reactionStats_abuseVoteCount: return message.reactionStats_abuseVoteCount ?? 0;
+                case VarType.reactionStats_downVoteCount: return message.reactionStats_downVoteCount ?? 0;
+                case VarType.reactionStats_replyCount: return message.reactionStats_replyCount ?? 0;
+                case VarType.reactionStats_upVoteCount: return message.reactionStats_upVoteCount ?? 0;
                 case VarType.reactionStats_abuseVoteCount_last: return GetLastSums("abuse", message);
                 case VarType.reactionStats_downVoteCount_last: return GetLastSums("down", message);
                 case VarType.reactionStats_replyCount_last: return GetLastSums("reply", message);
@@ -175,115 +175,115 @@ namespace YahooNews.Controllers
 
         /// <summary>
         /// Duplicates ComputationManager.GetLastSums over the same window, step120 through step143,
-        /// with the same truncation to int and null-as-zero handling.
+        /// with the same null-as-zero handling.
         /// </summary>
         public static double GetLastSums(string type, message message)
         {
             switch (type)
             {
                 case "up":
-                    int dayUp = (int)(message.reactionStats_upVoteCount_step120 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step121 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step122 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step123 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step124 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step125 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step126 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step127 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step128 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step129 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step130 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step131 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step132 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step133 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step134 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step135 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step136 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step137 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step138 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step139 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step140 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step141 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step142 ?? 0) +
-                    (int)(message.reactionStats_upVoteCount_step143 ?? 0);
+                    int dayUp = (message.reactionStats_upVoteCount_step120 ?? 0) +
+                    (message.reactionStats_upVoteCount_step121 ?? 0) +
+                    (message.reactionStats_upVoteCount_step122 ?? 0) +
+                    (message.reactionStats_upVoteCount_step123 ?? 0) +
+                    (message.reactionStats_upVoteCount_step124 ?? 0) +
+                    (message.reactionStats_upVoteCount_step125 ?? 0) +
+                    (message.reactionStats_upVoteCount_step126 ?? 0) +
+                    (message.reactionStats_upVoteCount_step127 ?? 0) +
+                    (message.reactionStats_upVoteCount_step128 ?? 0) +
+                    (message.reactionStats_upVoteCount_step129 ?? 0) +
+                    (message.reactionStats_upVoteCount_step130 ?? 0) +
+                    (message.reactionStats_upVoteCount_step131 ?? 0) +
+                    (message.reactionStats_upVoteCount_step132 ?? 0) +
+                    (message.reactionStats_upVoteCount_step133 ?? 0) +
+                    (message.reactionStats_upVoteCount_step134 ?? 0) +
+                    (message.reactionStats_upVoteCount_step135 ?? 0) +
+                    (message.reactionStats_upVoteCount_step136 ?? 0) +
+                    (message.reactionStats_upVoteCount_step137 ?? 0) +
+                    (message.reactionStats_upVoteCount_step138 ?? 0) +
+                    (message.reactionStats_upVoteCount_step139 ?? 0) +
+                    (message.reactionStats_upVoteCount_step140 ?? 0) +
+                    (message.reactionStats_upVoteCount_step141 ?? 0) +
+                    (message.reactionStats_upVoteCount_step142 ?? 0) +
+                    (message.reactionStats_upVoteCount_step143 ?? 0);
                     return dayUp;
                 case "down":
-                    int dayDown = (int)(message.reactionStats_downVoteCount_step120 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step121 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step122 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step123 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step124 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step125 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step126 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step127 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step128 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step129 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step130 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step131 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step132 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step133 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step134 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step135 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step136 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step137 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step138 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step139 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step140 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step141 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step142 ?? 0) +
-                    (int)(message.reactionStats_downVoteCount_step143 ?? 0);
+                    int dayDown = (message.reactionStats_downVoteCount_step120 ?? 0) +
+                    (message.reactionStats_downVoteCount_step121 ?? 0) +
+                    (message.reactionStats_downVoteCount_step122 ?? 0) +
+                    (message.reactionStats_downVoteCount_step123 ?? 0) +
+                    (message.reactionStats_downVoteCount_step124 ?? 0) +
+                    (message.reactionStats_downVoteCount_step125 ?? 0) +
+                    (message.reactionStats_downVoteCount_step126 ?? 0) +
+                    (message.reactionStats_downVoteCount_step127 ?? 0) +
+                    (message.reactionStats_downVoteCount_step128 ?? 0) +
+                    (message.reactionStats_downVoteCount_step129 ?? 0) +
+                    (message.reactionStats_downVoteCount_step130 ?? 0) +
+                    (message.reactionStats_downVoteCount_step131 ?? 0) +
+                    (message.reactionStats_downVoteCount_step132 ?? 0) +
+                    (message.reactionStats_downVoteCount_step133 ?? 0) +
+                    (message.reactionStats_downVoteCount_step134 ?? 0) +
+                    (message.reactionStats_downVoteCount_step135 ?? 0) +
+                    (message.reactionStats_downVoteCount_step136 ?? 0) +
+                    (message.reactionStats_downVoteCount_step137 ?? 0) +
+                    (message.reactionStats_downVoteCount_step138 ?? 0) +
+                    (message.reactionStats_downVoteCount_step139 ?? 0) +
+                    (message.reactionStats_downVoteCount_step140 ?? 0) +
+                    (message.reactionStats_downVoteCount_step141 ?? 0) +
+                    (message.reactionStats_downVoteCount_step142 ?? 0) +
+                    (message.reactionStats_downVoteCount_step143 ?? 0);
                     return dayDown;
                 case "abuse":
-                    int dayAbuse = (int)(message.reactionStats_abuseVoteCount_step120 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step121 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step122 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step123 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step124 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step125 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step126 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step127 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step128 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step129 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step130 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step131 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step132 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step133 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step134 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step135 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step136 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step137 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step138 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step139 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step140 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step141 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step142 ?? 0) +
-                    (int)(message.reactionStats_abuseVoteCount_step143 ?? 0);
+                    int dayAbuse = (message.reactionStats_abuseVoteCount_step120 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step121 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step122 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step123 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step124 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step125 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step126 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step127 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step128 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step129 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step130 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step131 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step132 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step133 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step134 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step135 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step136 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step137 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step138 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step139 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step140 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step141 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step142 ?? 0) +
+                    (message.reactionStats_abuseVoteCount_step143 ?? 0);
                     return dayAbuse;
                 case "reply":
-                    int dayReply = (int)(message.reactionStats_replyCount_step120 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step121 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step122 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step123 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step124 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step125 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step126 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step127 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step128 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step129 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step130 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step131 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step132 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step133 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step134 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step135 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step136 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step137 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step138 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step139 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step140 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step141 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step142 ?? 0) +
-                    (int)(message.reactionStats_replyCount_step143 ?? 0);
+                    int dayReply = (message.reactionStats_replyCount_step120 ?? 0) +
+                    (message.reactionStats_replyCount_step121 ?? 0) +
+                    (message.reactionStats_replyCount_step122 ?? 0) +
+                    (message.reactionStats_replyCount_step123 ?? 0) +
+                    (message.reactionStats_replyCount_step124 ?? 0) +
+                    (message.reactionStats_replyCount_step125 ?? 0) +
+                    (message.reactionStats_replyCount_step126 ?? 0) +
+                    (message.reactionStats_replyCount_step127 ?? 0) +
+                    (message.reactionStats_replyCount_step128 ?? 0) +
+                    (message.reactionStats_replyCount_step129 ?? 0) +
+                    (message.reactionStats_replyCount_step130 ?? 0) +
+                    (message.reactionStats_replyCount_step131 ?? 0) +
+                    (message.reactionStats_replyCount_step132 ?? 0) +
+                    (message.reactionStats_replyCount_step133 ?? 0) +
+                    (message.reactionStats_replyCount_step134 ?? 0) +
+                    (message.reactionStats_replyCount_step135 ?? 0) +
+                    (message.reactionStats_replyCount_step136 ?? 0) +
+                    (message.reactionStats_replyCount_step137 ?? 0) +
+                    (message.reactionStats_replyCount_step138 ?? 0) +
+                    (message.reactionStats_replyCount_step139 ?? 0) +
+                    (message.reactionStats_replyCount_step140 ?? 0) +
+                    (message.reactionStats_replyCount_step141 ?? 0) +
+                    (message.reactionStats_replyCount_step142 ?? 0) +
+                    (message.reactionStats_replyCount_step143 ?? 0);
                     return dayReply;
             }
             return 0;

@@ -59,7 +59,6 @@ namespace YahooNews.Controllers
         public static void KeepTracing()
         {
             yahooEntities ye = new yahooEntities();
-            yahooEntities ye2 = new yahooEntities();
 
             // Of the unfinished traces, the one with the most messages is resumed. First throws
             // when no article has tracing 1.

@@ -77,8 +77,7 @@ namespace YahooNews.Metaheuristics {
             bestChrom.GenerateParent();
             int fitnessParent = bestChrom.GetFitness(messages);
 
-            Chromosome candidateChrom = new Chromosome();
-            candidateChrom = bestChrom.Clone();
+            Chromosome candidateChrom = bestChrom.Clone();
             int bestFitness = candidateChrom.GetFitness(messages);
 
             Console.WriteLine(bestChrom.Display());

@@ -13,14 +13,14 @@ namespace YahooNews.SymbolicRegression.Models
     public class Chromosome
     {
         private List<Gene> Genes { get; set; }
-        private readonly List<VarType> VarTypes = ((VarType[])Enum.GetValues(typeof(VarType))).Cast<VarType>().ToList();
+        private readonly List<VarType> VarTypes = ((VarType[])Enum.GetValues(typeof(VarType))).ToList();
         private List<(VarType varType, double minPonderation, double maxPonderation)> Ponderations = new List<(VarType, double, double)>();
 
         /// <summary>
         /// Every variable starts with weight range 0 to 100.
         /// </summary>
         public Chromosome() {
-            ((VarType[])Enum.GetValues(typeof(VarType))).Cast<VarType>().ToList().ForEach(vt => Ponderations.Add((vt, 0, 100)));
+            ((VarType[])Enum.GetValues(typeof(VarType))).ToList().ForEach(vt => Ponderations.Add((vt, 0, 100)));
         }
         public void GenerateParent()
         {
@@ -44,8 +44,7 @@ namespace YahooNews.SymbolicRegression.Models
             clone.Ponderations = new List<(VarType varType, double minPonderation, double maxPonderation)>();
             // Bounds are copied as they are, so a clone draws its genes from the original's ranges.
             foreach((VarType varType, double minPonderation, double maxPonderation) pon in this.Ponderations) {
-                (VarType varType, double minPonderation, double maxPonderation) pn = (pon.varType, pon.minPonderation, pon.maxPonderation);
-                clone.Ponderations.Add((pn.varType, pn.minPonderation, pn.maxPonderation));
+                clone.Ponderations.Add((pon.varType, pon.minPonderation, pon.maxPonderation));
             }
 
             return clone;
