@@ -251,11 +251,11 @@ namespace YahooNews.Controllers
                     IWebElement commentsResponse = _chromeDriver.FindElement(By.XPath(@"/html/body/pre"));
                     string commentsJSON = commentsResponse.GetAttribute("innerText");
 
-                    dynamic test = JsonConvert.DeserializeObject(commentsJSON);
+                    dynamic data = JsonConvert.DeserializeObject(commentsJSON);
                     // This is a dynamic access. A missing total or count, or a non-integer value,
                     // throws at runtime and ends in the catch below, and numMessages stays as it
                     // was.
-                    int numMessages = test.total.count;
+                    int numMessages = data.total.count;
 
                     newsItem.numMessages = numMessages;
                     context.SaveChanges();

@@ -75,22 +75,22 @@ namespace YahooNews.Controllers
             yahooEntities ye = new yahooEntities();
             // Errors go through a separate context, so a failed SaveChanges on ye does not leave
             // invalid pending entities in the context used to save the error rows.
-            yahooEntities error = new yahooEntities();
+            yahooEntities dberror = new yahooEntities();
             Console.WriteLine("Insert URL:");
-            string guid = Console.ReadLine();
+            string url = Console.ReadLine();
             news newsToInsert = new news();
             TracingController.guid = null;
-            IWebDriver driver = NewsController.OpenNewsPage(error);
-            Console.WriteLine("Pulling context, news {0}", guid);
+            IWebDriver driver = NewsController.OpenNewsPage(dberror);
+            Console.WriteLine("Pulling context, news {0}", url);
             try
             {
-                driver.Url = guid;
+                driver.Url = url;
                 // The one second pause gives the page time to render before the elements are
                 // looked up.
                 System.Threading.Thread.Sleep(1000);
                 IWebElement articleContext = driver.FindElement(By.XPath(".//*[@id='Col1-0-ContentCanvas']/article"));
                 string articleContextValue = articleContext.GetAttribute("data-uuid");
-                string articleTtileValue = driver.Title;
+                string articleTitleValue = driver.Title;
                 IWebElement description = driver.FindElement(By.XPath(".//html/head/meta[@name='description']"));
                 string articleDescription = description.GetAttribute("content");
                 IWebElement datedTime = driver.FindElement(By.XPath(".//time"));
@@ -100,12 +100,12 @@ namespace YahooNews.Controllers
                 // inserted again, so a new trace does not mix with an older one.
                 MessagesController.DeleteMessages(articleContextValue);
                 newsToInsert.description = articleDescription;
-                newsToInsert.link = guid;
-                newsToInsert.title = articleTtileValue;
+                newsToInsert.link = url;
+                newsToInsert.title = articleTitleValue;
                 // The guid is the text after the last '/'. If there is no '/', LastIndexOf gives
                 // -1 and the whole URL is used. A trailing '/' gives an empty guid.
-                int index = guid.LastIndexOf("/");
-                newsToInsert.guid = guid.Substring(index + 1);
+                int index = url.LastIndexOf("/");
+                newsToInsert.guid = url.Substring(index + 1);
                 try
                 {
                     Entities.PubDate pubDateProperties = CustomParsers.InWebDateParse(datetimeValue);
@@ -114,8 +114,8 @@ namespace YahooNews.Controllers
                 }
                 catch (FormatException formatException)
                 {
-                    error.error.Add(new error() { description = string.Format("Unable to parse '{0}' to date format. Details: {1}", datetimeValue, formatException.ToString()), type = "Format Exception" });
-                    error.SaveChanges();
+                    dberror.error.Add(new error() { description = string.Format("Unable to parse '{0}' to date format. Details: {1}", datetimeValue, formatException.ToString()), type = "Format Exception" });
+                    dberror.SaveChanges();
                     Console.WriteLine("Unable to parse '{0}' to date format. Details: {1}", datetimeValue, formatException.ToString());
                     // This rethrow comes from inside the outer try, so the general Exception
                     // handler below catches it. The date error is logged a second time and does
@@ -132,24 +132,24 @@ namespace YahooNews.Controllers
                 ye.SaveChanges();
                 // This is stored in the static field once the news is saved, so Menu option 1 can
                 // pass it to TraceMessages right after this call.
-                TracingController.guid = guid.Substring(index + 1);
+                TracingController.guid = url.Substring(index + 1);
                 Console.WriteLine("Context properly parsed {0}", newsToInsert.link);
             }
             catch (OpenQA.Selenium.NoSuchElementException elementException)
             {
                 Console.WriteLine("Selenium exception. Error finding context. Details: {0}", elementException);
-                error.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", elementException), type = "Selenium FindElement error" });
-                error.SaveChanges();
+                dberror.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", elementException), type = "Selenium FindElement error" });
+                dberror.SaveChanges();
             }
             catch (OpenQA.Selenium.WebDriverException drException)
             {
                 Console.WriteLine("Selenium exception. Error finding context. Details: {0}", drException);
-                error.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", drException), type = "Selenium FindElement error" });
-                error.SaveChanges();
+                dberror.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", drException), type = "Selenium FindElement error" });
+                dberror.SaveChanges();
                 driver.Quit();
                 // The replacement driver is assigned only to the local variable and is quit as the
                 // method ends.
-                driver = NewsController.OpenNewsPage(error);
+                driver = NewsController.OpenNewsPage(dberror);
             }
             catch (DbEntityValidationException dbException)
             {
@@ -167,8 +167,8 @@ namespace YahooNews.Controllers
                         validationError.PropertyName, validationError.ErrorMessage);
                     }
                 }
-                error.error.Add(new error() { description = errorStringBuilder.ToString(), type = "Entity Validation Exception" });
-                error.SaveChanges();
+                dberror.error.Add(new error() { description = errorStringBuilder.ToString(), type = "Entity Validation Exception" });
+                dberror.SaveChanges();
                 driver.Quit();
                 // This rethrow is outside any enclosing try, so validation failures propagate to
                 // the caller after being logged.
@@ -177,8 +177,8 @@ namespace YahooNews.Controllers
             catch (Exception ex)
             {
                 Console.WriteLine("Selenium exception. Error finding context. Details: {0}", ex);
-                error.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", ex), type = "Selenium FindElement error" });
-                error.SaveChanges();
+                dberror.error.Add(new error() { description = string.Format("Selenium exception. Error finding context. Details: {0}", ex), type = "Selenium FindElement error" });
+                dberror.SaveChanges();
             }
             driver.Quit();
         }
@@ -224,20 +224,20 @@ namespace YahooNews.Controllers
                     canvassURL = String.Format(canvassURL, newsItem.context);
                     driver.Url = canvassURL;
                     driver.Manage().Window.Maximize();
-                    IWebElement datedTime = driver.FindElement(By.XPath("/html/body/pre"));
-                    dynamic blogPosts = JsonConvert.DeserializeObject(datedTime.GetAttribute("innerText"));
+                    IWebElement contents = driver.FindElement(By.XPath("/html/body/pre"));
+                    dynamic data = JsonConvert.DeserializeObject(contents.GetAttribute("innerText"));
                     // The stored message count comes from the total reported by the first page,
                     // not from how many messages were read.
-                    int total = blogPosts.total.count;
+                    int total = data.total.count;
                     newsItem.numMessages = total;
-                    // x is the message's running position across the first list and all popular
-                    // pages of this round, starting at 1. It does not restart per page.
-                    int x = 1;
-                    foreach (var current in blogPosts.canvassMessages)
+                    // The message's running position across the first list and all popular pages of
+                    // this round, starting at 1. It does not restart per page.
+                    int position = 1;
+                    foreach (var current in data.canvassMessages)
                     {
-                        AddJsonMessage(current, x, startTime, step);
+                        AddJsonMessage(current, position, startTime, step);
                         //parse info nueva
-                        x++;
+                        position++;
                     }
                     // i takes the odd values 1, 3, ..., 97, which gives 49 extra page requests per
                     // round. Each i is formatted in before the literal 9 of the offset, so 1 gives
@@ -247,12 +247,12 @@ namespace YahooNews.Controllers
                         string popularCanvass = string.Format(popularCanvassURL, newsItem.context, i);
                         driver.Url = popularCanvass;
                         driver.Manage().Window.Maximize();
-                        datedTime = driver.FindElement(By.XPath("/html/body/pre"));
-                        blogPosts = JsonConvert.DeserializeObject(datedTime.Text);
-                        foreach (var current in blogPosts.canvassMessages)
+                        contents = driver.FindElement(By.XPath("/html/body/pre"));
+                        data = JsonConvert.DeserializeObject(contents.Text);
+                        foreach (var current in data.canvassMessages)
                         {
-                            AddJsonMessage(current, x, startTime, step);
-                            x++;
+                            AddJsonMessage(current, position, startTime, step);
+                            position++;
                         }
                     }
                     // The next step is saved in the same SaveChanges as the round's messages. A

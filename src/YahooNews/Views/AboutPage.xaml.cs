@@ -63,11 +63,11 @@ namespace YahooNews.Views
 
         private void moreProductButton_Click(object sender, RoutedEventArgs e)
         {
-            MarketplaceSearchTask searchTast = new MarketplaceSearchTask();
-            searchTast.ContentType = MarketplaceContentType.Applications;
+            MarketplaceSearchTask searchTask = new MarketplaceSearchTask();
+            searchTask.ContentType = MarketplaceContentType.Applications;
             // Searches the store for the publisher's name so the results list its other apps.
-            searchTast.SearchTerms = "Norlezo";
-            searchTast.Show();
+            searchTask.SearchTerms = "Norlezo";
+            searchTask.Show();
         }
 
         protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)

@@ -27,7 +27,7 @@ namespace YahooNews.Views
             InitializeComponent();
 
             Pivot.Title = app.ApplicationName;
-            this.Loaded += new RoutedEventHandler(SettingsPage_Loaded);
+            this.Loaded += new RoutedEventHandler(AppSettingsPage_Loaded);
 
             var colors = new List<ColorItem>(14) {
                     new ColorItem{ Text="Black", Color = System.Windows.Media.Colors.Black.ToString()},
@@ -63,7 +63,7 @@ namespace YahooNews.Views
             foregroundColorList.ItemsSource = ForegroundColorItems;
         }
 
-        void SettingsPage_Loaded(object sender, RoutedEventArgs e)
+        void AppSettingsPage_Loaded(object sender, RoutedEventArgs e)
         {
             // Matches by the colour's string form, the same form the list items were built from;
             // if nothing matches, the picker keeps its default selection.

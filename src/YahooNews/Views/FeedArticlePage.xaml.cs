@@ -43,7 +43,7 @@ namespace YahooNews.Views
         public FeedArticlePage()
         {
             InitializeComponent();
-            Loaded += new RoutedEventHandler(FeedListPage_Loaded);
+            Loaded += new RoutedEventHandler(FeedArticlePage_Loaded);
             // An index of -1 means the article is not part of a browsable feed, so previous and
             // next are disabled; swipes are ignored for the same reason.
             if (app.CurrentDisplayRssFeedItemIndex == -1)
@@ -88,7 +88,7 @@ namespace YahooNews.Views
             foregroundSize = UserSettings.Instance.NewsFontSize;
         }
 
-        void FeedListPage_Loaded(object sender, RoutedEventArgs e)
+        void FeedArticlePage_Loaded(object sender, RoutedEventArgs e)
         {
             if (!isLoaded)
             {
@@ -236,8 +236,8 @@ namespace YahooNews.Views
                                 var fontWeight = textParagraph.bold ? FontWeights.Bold : FontWeights.Normal;
                                 // Bold paragraphs get a 12 pixel bottom gap instead of 10 to set
                                 // headings apart.
-                                var thinkness = textParagraph.bold ? new Thickness(0, 0, 0, 12) : new Thickness(0, 0, 0, 10);
-                                sp.Children.Add(new TextBlock() { Text = textParagraph.text, Foreground = foregroundBrush, FontSize = foregroundSize, TextWrapping = TextWrapping.Wrap, TextAlignment = TextAlignment.Left, Margin = thinkness, FontWeight = fontWeight });
+                                var thickness = textParagraph.bold ? new Thickness(0, 0, 0, 12) : new Thickness(0, 0, 0, 10);
+                                sp.Children.Add(new TextBlock() { Text = textParagraph.text, Foreground = foregroundBrush, FontSize = foregroundSize, TextWrapping = TextWrapping.Wrap, TextAlignment = TextAlignment.Left, Margin = thickness, FontWeight = fontWeight });
                             }
                             else if (line is YahooNewsArticlePageContent.PictureParagraph)
                             {
