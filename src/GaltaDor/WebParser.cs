@@ -81,7 +81,7 @@ namespace GaltaDor
 
             if (link != null)
             {
-                link.Text = HtmlEntity.DeEntitize(node.InnerText.Trim(new char[] { '\r', '\n', '\t', ' ', '　' }));
+                link.Text = HtmlEntity.DeEntitize(node.InnerText.Trim(blanks));
             }
   
             return link;
@@ -103,7 +103,7 @@ namespace GaltaDor
                 }
                 else if (string.Compare(attribute.Name, "title", StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    link.Text = HtmlEntity.DeEntitize(attribute.Value.Trim(new char[] { '\r', '\n', '\t', ' ', '　' }));
+                    link.Text = HtmlEntity.DeEntitize(attribute.Value.Trim(blanks));
                 }
             }
 
@@ -166,7 +166,7 @@ namespace GaltaDor
         {
             if (node != null)
             {
-                return HtmlEntity.DeEntitize(node.InnerText.Trim(new char[] { '\r', '\n', '\t', ' ', '　' }));
+                return HtmlEntity.DeEntitize(node.InnerText.Trim(blanks));
             }
 
             return null;

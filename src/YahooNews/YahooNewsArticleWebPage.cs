@@ -152,7 +152,7 @@ namespace YahooNews
                             {
                                 // This is checked right after a text piece is counted, so it fires
                                 // when the first piece sits inside strong. Any later piece raises
-                                // the count above 1, and the check at 254 then drops bold.
+                                // the count above 1, and the check after the loop then drops bold.
                                 bold = true;
                             }
                         }
@@ -193,7 +193,7 @@ namespace YahooNews
 
         /// <summary>
         /// Returns null unless both a title node and a content node are found. Only the first div
-        /// matching the article-area attribute is searched, because of the break at 334.
+        /// matching the article-area attribute is searched, because the loop breaks after it.
         /// </summary>
         protected override WebPageContent Parse(HtmlDocument htmlDocument)
         {
